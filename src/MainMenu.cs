@@ -39,6 +39,8 @@ public class MainMenu : MonoBehaviour
         quality = PlayerPrefs.GetInt("qualitylvl");
         QualitySettings.SetQualityLevel(quality);
         setqualityvalues();
+        // The privacy dialog shows until AgreeButton stores PrivacyCheck as 1.
+        PrivacyDialogue.SetActive(PlayerPrefs.GetInt("PrivacyCheck") != 1);
 
     }
     /// <summary>
