@@ -25,10 +25,14 @@ public static class Game
             Do(line);
     }
 
-    public static void Load(int scene)
+    static Game()
     {
         SceneManager.buildList = new[] { "Splash", "MainMenu", "LevelSelection", "GamePlay" };
         SceneManager.builder = Build;
+    }
+
+    public static void Load(int scene)
+    {
         SceneManager.LoadScene(scene);
         Wait(FrameTime);
     }
@@ -63,7 +67,7 @@ public static class Game
     {
         Console.WriteLine($"scene {SceneManager.GetActiveScene().name}, timeScale {Time.timeScale}, quality {QualitySettings.GetQualityLevel()}, "
             + string.Join(" ", PlayerPrefs.ints.Select(p => p.Key + "=" + p.Value)));
-        foreach (var root in Engine.Roots.ToList()) Show(root.transform, "");
+        foreach (var root in Engine.Roots) Show(root.transform, "");
     }
 
     static void Show(Transform t, string indent)
