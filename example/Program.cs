@@ -117,7 +117,7 @@ public static class Game
             menu.on = Picture("On", menu.SettingDialouge);
             menu.off = Picture("Off", menu.SettingDialouge);
             menu.PrivacyDialogue = Picture("PrivacyDialogue", menu.gameObject);
-            var keeper = Add<dasdadad>("DontDestroy");
+            var keeper = Add<DontDestroy>("DontDestroy");
             var popup = Add<DialogCrl>("Popup");
             popup.Dialog = Picture("Dialog", popup.gameObject);
             popup.MessageImg = Add<Image>("Message", popup.Dialog);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class dasdadad : MonoBehaviour {
+public class DontDestroy : MonoBehaviour {
     /// <summary>
     /// Static, so it stays true across scene loads and later copies destroy their objects instead
     /// of keeping duplicates.
