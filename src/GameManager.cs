@@ -29,7 +29,7 @@ public class GameManager : MonoBehaviour
     public GameObject Level_Fail;
 
     public GameObject[] Level_start_point;
-    int uservalue;
+    int levelNo;
     public GameObject[] Levels;
     public int temp;
     public GameObject Objective;
@@ -41,7 +41,7 @@ public class GameManager : MonoBehaviour
 
     AdScript interstitial;
 
-    int soundss;
+    int sound;
     public GameObject[] audiosource;
 
     /// <summary>
@@ -57,8 +57,7 @@ public class GameManager : MonoBehaviour
 
                 if (_Obj == null)
                 {
-                    GameObject user = new GameObject("GameManager");
-                    _Obj = user.AddComponent<GameManager>();
+                    _Obj = new GameObject("GameManager").AddComponent<GameManager>();
                 }
             }
 
@@ -73,13 +72,13 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 1f; //Time to normal
         // Sound is 0 (off, also the value when unset) or 1 (on). Any other value leaves the
         // sources as set in the scene.
-        soundss = PlayerPrefs.GetInt("Sound");
-        if (soundss == 0)
+        sound = PlayerPrefs.GetInt("Sound");
+        if (sound == 0)
         {
             audiosource[0].GetComponent<AudioSource>().enabled = false;
             audiosource[1].GetComponent<AudioSource>().enabled = false;
         }
-        if (soundss == 1)
+        if (sound == 1)
         {
             audiosource[0].GetComponent<AudioSource>().enabled = true;
             audiosource[1].GetComponent<AudioSource>().enabled = true;
@@ -99,8 +98,8 @@ public class GameManager : MonoBehaviour
         QualitySettings.SetQualityLevel(quality);
         // LevelNo is set in LevelSelection or advanced by Next. Values outside 1 to 4 start no
         // level.
-        uservalue = PlayerPrefs.GetInt("LevelNo");
-        Debug.Log(uservalue);
+        levelNo = PlayerPrefs.GetInt("LevelNo");
+        Debug.Log(levelNo);
         levelsActive();
     }
     void Start()
@@ -155,7 +154,7 @@ public class GameManager : MonoBehaviour
        public void  levelsActive()
     {
         //There are only 4 levels in this game.. So i am calling this function to call the perticular level..
-        if(uservalue==1)
+        if(levelNo==1)
         {
             Objective.SetActive(true);
             // The objective child index is the level number minus one, so level 3 shows child 2.
@@ -168,7 +167,7 @@ public class GameManager : MonoBehaviour
             // _ObjectiveOK sets timeScale back to 1.
             Invoke("L1_cutsceneEnd", 10);
         }
-        if(uservalue==2)
+        if(levelNo==2)
         {
             Objective.SetActive(true);
             Objective.transform.GetChild(1).gameObject.SetActive(true);
@@ -178,7 +177,7 @@ public class GameManager : MonoBehaviour
             Invoke("L2_cutsceneEnd", 8);
 
         }
-        if(uservalue==3)
+        if(levelNo==3)
         {
             Objective.SetActive(true);
             Objective.transform.GetChild(2).gameObject.SetActive(true);
@@ -187,7 +186,7 @@ public class GameManager : MonoBehaviour
             Levels[2].transform.GetChild(0).gameObject.SetActive(true);
             Invoke("L3_cutsceneEnd", 5);
         }
-        if(uservalue==4)
+        if(levelNo==4)
         {
             Objective.SetActive(true);
             Objective.transform.GetChild(3).gameObject.SetActive(true);
@@ -247,10 +246,10 @@ public class GameManager : MonoBehaviour
     {
         // After level 3, LevelNo becomes 4 and GamePlay reloads. After level 4 it becomes 5, which
         // levelsActive ignores, so LevelSelection loads instead.
-        int levelUnlock = PlayerPrefs.GetInt("LevelNo");
-        PlayerPrefs.SetInt("LevelNo", levelUnlock + 1);
+        int level = PlayerPrefs.GetInt("LevelNo");
+        PlayerPrefs.SetInt("LevelNo", level + 1);
 
-        if (levelUnlock < 4)
+        if (level < 4)
         {
             SceneManager.LoadScene("GamePlay");
         }
@@ -265,9 +264,9 @@ public class GameManager : MonoBehaviour
     {
         // UnlockLevels only grows. Finishing level 2 raises it to 3 unless it is already higher.
         int unlock = PlayerPrefs.GetInt("UnlockLevels");
-        if (unlock < uservalue + 1)
+        if (unlock < levelNo + 1)
         {
-            PlayerPrefs.SetInt("UnlockLevels", uservalue + 1);
+            PlayerPrefs.SetInt("UnlockLevels", levelNo + 1);
         }
         Time.timeScale = 0f;
         Level_Complete_Dialogbox.SetActive(true);
