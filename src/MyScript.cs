@@ -14,8 +14,8 @@ public class MyScript : MonoBehaviour
     {
         // The controller must sit on this same object; joystick and touch input are copied into it
         // fresh every frame.
-        var sample = GetComponent<RigidbodyFirstPersonController>();
-        sample.RunAxis = Joysticks.inputVector;
-        sample.mouseLook.LookAxis = Touch.TouchDist;
+        var controller = GetComponent<RigidbodyFirstPersonController>();
+        controller.RunAxis = Joysticks.inputVector;
+        controller.mouseLook.LookAxis = Touch.TouchDist;
     }
 }
