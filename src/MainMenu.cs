@@ -13,7 +13,7 @@ public class MainMenu : MonoBehaviour
     public GameObject on;
     public GameObject off;
     public GameObject audiosource;
-    int sounds;
+    int sound;
     public GameObject PrivacyDialogue;
 
     void Start()
@@ -21,14 +21,14 @@ public class MainMenu : MonoBehaviour
         Time.timeScale = 1f; //Time to normal
         // This is the same Sound flag gameplay reads. It stays 0 (off) until AgreeButton or
         // SoundOn stores 1.
-        sounds = PlayerPrefs.GetInt("Sound");
-        if (sounds == 0)
+        sound = PlayerPrefs.GetInt("Sound");
+        if (sound == 0)
         {
             audiosource.GetComponent<AudioSource>().enabled = false;  //Audio off
             on.SetActive(false);      //Setting off images change
             off.SetActive(true);
         }
-        if (sounds == 1)
+        if (sound == 1)
         {
             audiosource.GetComponent<AudioSource>().enabled = true;   //Audio on
             off.SetActive(false);
