@@ -1,4 +1,4 @@
-// One short test a job of ../shared/JOBS.md, run through the example's scenes and commands, with the
+// One short test a job of the game, run through the example's scenes and commands, with the
 // rules each job rests on. The game's statics live for the whole run, so the tests run one at a time.
 using System;
 using System.IO;
