@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour
         {
             if (_Obj == null)
             {
-                _Obj = FindObjectOfType(typeof(GameManager)) as GameManager;
+                _Obj = FindObjectOfType<GameManager>();
 
                 if (_Obj == null)
                 {
